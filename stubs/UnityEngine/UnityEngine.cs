@@ -26,8 +26,6 @@ namespace UnityEngine
 		{
 			roots.Clear();
 			routines.Clear();
-			touching.Clear();
-			destroyed.Clear();
 			frame = 0;
 			Application.loadedLevelName = null;
 			foreach(GameObject root in scene)
@@ -173,8 +171,7 @@ namespace UnityEngine
 			return (Object)MemberwiseClone();
 		}
 
-		// Copies the GameObject with its components and children, and points the copy's references to
-		// parts of the original at the copy's own.
+		// The copy's references to parts of the original point at its own.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
