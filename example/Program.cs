@@ -47,6 +47,7 @@ public class Program
 			EnemyController enemy = boss.AddComponent<EnemyController>();
 			Place("cuerpo", 0f, 2.8f, boss).gameObject.AddComponent<SpriteRenderer>();
 			enemy.healthBar = Place("barra", 0f, 0f, boss).gameObject.AddComponent<SpriteRenderer>();
+			enemy.healthBar.transform.localScale = new Vector3(2f, 0.2f, 1f);
 			game.Bosses[level - 1] = boss;
 		}
 		return new GameObject[] { mainCamera };

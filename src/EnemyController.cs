@@ -24,6 +24,7 @@ public class EnemyController : MonoBehaviour
 	void Awake()
 	{
 		animator = GetComponent<Animator>();
+		healthScale = healthBar.transform.localScale;
 	}
 	
 	void Update()
@@ -51,6 +52,7 @@ public class EnemyController : MonoBehaviour
 
 	public void UpdateHealthBar()
 	{
+		healthBar.transform.localScale = new Vector3(healthScale.x * health / maxhealth, healthScale.y, healthScale.z);
 	}
 
 	IEnumerator Parar()

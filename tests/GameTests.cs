@@ -21,6 +21,18 @@ public class GameTests
 		return Engine.Find<EnemyController>();
 	}
 
+	static EnemyController FirstEnemy()
+	{
+		Engine.Run(2.02f);
+		return Enemies()[0];
+	}
+
+	void Hit(EnemyController enemy, int tipo)
+	{
+		Object.Instantiate(game.Attacks[tipo], enemy.transform.position, Quaternion.identity);
+		Engine.Run(0.02f);
+	}
+
 	[Fact]
 	public void StartPutsThreeDifferentSkillsAndTheFirstWaveComesAt2Seconds()
 	{
@@ -32,5 +44,17 @@ public class GameTests
 		Assert.Empty(Enemies());
 		Engine.Run(0.02f);
 		Assert.Single(Enemies());
+	}
+
+	[Fact]
+	public void TheHealthBarFollowsHealth()
+	{
+		EnemyController enemy = FirstEnemy();
+		Hit(enemy, 2);
+		Engine.Run(0.02f);
+		Assert.Equal(2f * 0.6f, enemy.healthBar.transform.localScale.x, 3);
+		Hit(enemy, 1);
+		Engine.Run(0.02f);
+		Assert.Equal(2f * 0.4f, enemy.healthBar.transform.localScale.x, 3);
 	}
 }
