@@ -50,7 +50,9 @@ public class Program
 			enemy.healthBar.transform.localScale = new Vector3(2f, 0.2f, 1f);
 			game.Bosses[level - 1] = boss;
 		}
-		return new GameObject[] { mainCamera };
+		GameObject wall = Place("pared", 9f, 0f, null).gameObject;
+		wall.AddComponent<BoxCollider2D>();
+		return new GameObject[] { mainCamera, wall };
 	}
 
 	static Transform Place(string name, float x, float y, GameObject parent)

@@ -46,7 +46,7 @@ public class EnemyController : MonoBehaviour
 	{
 		if(col.gameObject)
 		{
-
+			StartCoroutine(Muerto());
 		}
 	}
 

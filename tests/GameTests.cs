@@ -57,4 +57,14 @@ public class GameTests
 		Engine.Run(0.02f);
 		Assert.Equal(2f * 0.4f, enemy.healthBar.transform.localScale.x, 3);
 	}
+
+	[Fact]
+	public void AnEnemyAtTheWallEndsTheGameTwoSecondsLater()
+	{
+		FirstEnemy().transform.position = new Vector3(8.5f, 0f, 0f);
+		Engine.Run(2f);
+		Assert.DoesNotContain("muerto", log.ToString());
+		Engine.Run(0.04f);
+		Assert.Contains("muerto", log.ToString());
+	}
 }
