@@ -163,10 +163,10 @@ public class Skill : MonoBehaviour
 
 	public void Retrasar()
 	{
-		Vector3 x = Enemy.transform.position;
+		Vector3 position = Enemy.transform.position;
 		// Pushes the enemy half a unit toward negative x.
-		x.x -= 0.5f;
-		Enemy.transform.position = x;
+		position.x -= 0.5f;
+		Enemy.transform.position = position;
 	}
 	
 	public void Decelerar()
